@@ -171,7 +171,7 @@ public class SequenceManager : MonoBehaviour
     {
         DataOutputManager.instance.ToggleFall(CurrentCondition, GetCurrentTrialNumber());
         // Fall flag is read with a 0-based index after being toggled using the 1-based one.
-        SetCurrentTrialState(DataOutputManager.instance.GetFall(CurrentCondition, GetCurrentTrialNumber() - 1) ? ConditionUI.TrialState.Failed : ConditionUI.TrialState.Succeeded);
+        SetCurrentTrialState(DataOutputManager.instance.GetFall(CurrentCondition, GetCurrentTrialNumber() - 1) ? ConditionUI.TrialState.Fall : ConditionUI.TrialState.Done);
     }
 
     private void SetNextTrial()
@@ -188,7 +188,7 @@ public class SequenceManager : MonoBehaviour
         sequenceIsRunning = false;
         elapsedTime = 0;
 
-        SetCurrentTrialState(hasFallen ? ConditionUI.TrialState.Failed : ConditionUI.TrialState.Succeeded);
+        SetCurrentTrialState(hasFallen ? ConditionUI.TrialState.Fall : ConditionUI.TrialState.Done);
         DataOutputManager.instance.SetVelocity(CurrentCondition, GetCurrentTrialNumber());
         // Must run before ClearPoints or the saved image is empty.
         DataOutputManager.instance.SaveStatokinesigram(CurrentCondition, GetCurrentTrialNumber());
