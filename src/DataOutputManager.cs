@@ -93,8 +93,8 @@ public class DataOutputManager : MonoBehaviour
         {
             returnValue += conditionsOutput[condition].TrialsOutput[t].Velocity;
         }
-        // Every trial is averaged in, including fallen ones, whose velocity is summed over a
-        // shorter time.
+        // Every trial is averaged in, including fallen ones, whose velocity is taken over the
+        // shorter time they ran.
         returnValue /= Variables.instance.TrialNumber;
         return returnValue;
     }
@@ -162,9 +162,8 @@ public class DataOutputManager : MonoBehaviour
             oldPosition = ValueToPosition(position);
         }
 
-        // Divided by the full trial duration even after a fall, so a shortened trial gives a lower
-        // velocity.
-        conditionsOutput[condition].TrialsOutput[trial - 1].Velocity = newVelocity / Variables.instance.TrialDuration;
+        // Divided by the trial's own duration, which a fall shortens to the time it ran.
+        conditionsOutput[condition].TrialsOutput[trial - 1].Velocity = newVelocity / conditionsOutput[condition].TrialsOutput[trial - 1].Duration;
     }
 
     public void SaveStatokinesigram(int condition, int trial)
