@@ -51,7 +51,7 @@ namespace UnityEngine
             }
             foreach (Transform child in original.transform)
             {
-                Instantiate(child.gameObject, copy.transform).SetActive(child.gameObject.activeSelf);
+                Instantiate(child.gameObject, copy.transform);
             }
             copy.SetActive(original.activeSelf);
             return copy;
