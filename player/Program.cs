@@ -162,10 +162,10 @@ public class Session
             var named = (Color)field.GetValue(CustomColor.instance);
             if (named.r == colour.r && named.g == colour.g && named.b == colour.b)
             {
-                return " " + field.Name + (named.a == colour.a ? "" : $" alpha {colour.a}");
+                return " " + field.Name + (named.a == colour.a ? "" : $" alpha {colour.a:0.##}");
             }
         }
-        return colour.Equals(Color.white) ? "" : $" rgba({colour.r}, {colour.g}, {colour.b}, {colour.a})";
+        return colour.Equals(Color.white) ? "" : $" rgba({colour.r:0.##}, {colour.g:0.##}, {colour.b:0.##}, {colour.a:0.##})";
     }
     #endregion
 
