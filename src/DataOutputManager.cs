@@ -188,6 +188,7 @@ public class DataOutputManager : MonoBehaviour
     {
         conditionsOutput[condition].TrialsOutput[trial - 1].Positions.Clear();
         // A fresh texture replaces the old image so a redone trial does not keep the earlier one.
+        Destroy(conditionsOutput[condition].TrialsOutput[trial - 1].Statokinesigram);
         conditionsOutput[condition].TrialsOutput[trial - 1].Statokinesigram = new Texture2D(1024, 1024, TextureFormat.RGB24, false);
         conditionsOutput[condition].TrialsOutput[trial - 1].Fall = false;
         conditionsOutput[condition].TrialsOutput[trial - 1].Duration = Variables.instance.TrialDuration;

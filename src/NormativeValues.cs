@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Age-banded normative sway values per condition plus left/right comparison values.
 /// </summary>
-public class NormativeValues : MonoBehaviour
+public class NormativeValues
 {
     private int ageMin;
     private int ageMax;

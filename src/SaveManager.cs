@@ -173,6 +173,7 @@ public class SaveManager : MonoBehaviour
             // otherwise French.
             File.WriteAllBytes(userSavesDirectory + ImagePrefixe + (I2.Loc.LocalizationManager.CurrentLanguage == "English" ? nameEnglish : nameFrench) + ".png", texture.EncodeToPNG());
         }
+        Destroy(texture);
     }
 
     void AddResultToHandler(CommunicationModule communicationModule, string nameFR, string nameEN, string result, string suffix, bool visible)

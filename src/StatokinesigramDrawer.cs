@@ -16,8 +16,7 @@ public class StatokinesigramDrawer : MonoBehaviour
     private readonly float minDistToDraw = 0.005f;
 
     /// <summary>
-    /// Not reset by ClearPoints, so the first point of a trial is skipped if it lies near the
-    /// previous trial's last point.
+    /// The last drawn point; the first point after ClearPoints is always drawn.
     /// </summary>
     private Vector2 lastPoint;
 
@@ -35,7 +34,7 @@ public class StatokinesigramDrawer : MonoBehaviour
 
     public void DrawPoint(Vector2 newPoint)
     {
-        if (Vector2.Distance(newPoint, lastPoint) > minDistToDraw)
+        if (PositionsLineRenderer.positionCount == 0 || Vector2.Distance(newPoint, lastPoint) > minDistToDraw)
         {
             AddPosition(newPoint);
             lastPoint = newPoint;

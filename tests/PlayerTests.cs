@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -78,6 +79,16 @@ public class PlayerTests : SessionTest
     }
 
     [Fact]
+    public void TheNextTrialsLineStartsAtItsFirstSampleEvenWhereThePreviousOneEnded()
+    {
+        string still = Path.Combine(Folder, "still.csv");
+        File.WriteAllText(still, "0.3,0");
+        Assess(still, 1);
+        Do("click NextButton", "wait 3.5");
+        Assert.Equal(1, Session.Find<LineRenderer>("PositionsLineRenderer").positionCount);
+    }
+
+    [Fact]
     public void FallEndsTheTrialAndCanBeMarkedAfterwardsOrRedone()
     {
         Assess(Recording(i => 0.01f, 400), 1, fallAt: 0);
@@ -85,8 +96,10 @@ public class PlayerTests : SessionTest
         Assert.InRange(Trial(0).Duration, 0.45f, 0.65f);
         Assert.Null(Session.Find<Button>("FallButton"));
 
+        Texture2D fallenImage = Trial(0).Statokinesigram;
         Do("click RedoButton", "wait 0.1");
         Assert.Empty(Trial(0).Positions);
+        Assert.True(fallenImage == null);
         Assert.False(Trial(0).Fall);
         Do("wait 4.5", "click FallButton");
         Assert.True(Trial(0).Fall);
