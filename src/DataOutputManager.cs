@@ -57,8 +57,8 @@ public class DataOutputManager : MonoBehaviour
 
     private void Start()
     {
-        conditionsOutput = new Condition[4];
-        for (int c = 0; c < 4; c++)
+        conditionsOutput = new Condition[SequenceManager.ConditionNumber];
+        for (int c = 0; c < SequenceManager.ConditionNumber; c++)
         {
             conditionsOutput[c] = new Condition();
         }
@@ -103,7 +103,7 @@ public class DataOutputManager : MonoBehaviour
     {
         float total = 0;
         int nbCondition = 0;
-        for (int c = 0; c < 4; c++)
+        for (int c = 0; c < SequenceManager.ConditionNumber; c++)
         {
             if ((rightFeet && SequenceManager.ConditionIsRightFeet(c)) || (!rightFeet && SequenceManager.ConditionIsLeftFeet(c)))
             {

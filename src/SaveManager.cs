@@ -60,7 +60,7 @@ public class SaveManager : MonoBehaviour
 
     private void AddVelocitiesToHandler()
     {
-        for (int c = 0; c < 4; c++)
+        for (int c = 0; c < SequenceManager.ConditionNumber; c++)
         {
             for (int t = 0; t < Variables.instance.TrialNumber; t++)
             {
