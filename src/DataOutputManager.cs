@@ -184,7 +184,7 @@ public class DataOutputManager : MonoBehaviour
     {
         conditionsOutput[condition].TrialsOutput[trial - 1].Fall = !conditionsOutput[condition].TrialsOutput[trial - 1].Fall;
     }
-    public void ResetCondition(int condition, int trial)
+    public void ResetTrial(int condition, int trial)
     {
         conditionsOutput[condition].TrialsOutput[trial - 1].Positions.Clear();
         // A fresh texture replaces the old image so a redone trial does not keep the earlier one.

@@ -104,10 +104,10 @@ public class SaveManager : MonoBehaviour
     {
         RenderTexture.active = renderTexture;
         // Fixed 1024 square; a larger render texture would read outside this image.
-        Texture2D Image = new Texture2D(1024, 1024, TextureFormat.RGB24, false);
-        Image.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
-        Image.Apply();
-        return Image;
+        Texture2D texture = new Texture2D(1024, 1024, TextureFormat.RGB24, false);
+        texture.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
+        texture.Apply();
+        return texture;
     }
     
     void ClearScreenshotCanvasChild()

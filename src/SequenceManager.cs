@@ -68,13 +68,13 @@ public class SequenceManager : MonoBehaviour
         // Conditions run in blocks: with three trials the order is 0,0,0,1,1,1,2,2,2,3,3,3.
         Sequence = new int[ConditionNumber * Variables.instance.TrialNumber];
 
-        int conditionNumber = 0;
+        int index = 0;
         for (int c = 0; c < ConditionNumber; c++)
         {
             for (int t = 0; t < Variables.instance.TrialNumber; t++)
             {
-                Sequence[conditionNumber] = c;
-                conditionNumber++;
+                Sequence[index] = c;
+                index++;
             }
         }
     }
@@ -131,7 +131,7 @@ public class SequenceManager : MonoBehaviour
     public void RestartTrial()
     {
         // Clears the current trial's data without moving the sequence index.
-        DataOutputManager.instance.ResetCondition(CurrentCondition, GetCurrentTrialNumber());
+        DataOutputManager.instance.ResetTrial(CurrentCondition, GetCurrentTrialNumber());
         InitCondition();
         RefreshConditionsUI();
         StartCoroutine(CountdownAndStart());
