@@ -31,8 +31,7 @@ public class ConditionUI : MonoBehaviour {
 
     #region Background Light
     public void HighlightPanel() {
-        Color newColor = CustomColor.instance.BlueHighlightedUI;
-        BackgroundImage.color = newColor;
+        BackgroundImage.color = CustomColor.instance.BlueHighlightedUI;
     }
 
     /// <summary>

@@ -26,15 +26,13 @@ public class ResultsStatokinesigramContainer : MonoBehaviour
 
     public void FillContainers(int condition)
     {
-        int trialCount = 0;
         for (int trial = 0; trial < Variables.instance.TrialNumber; trial++)
         {
             //Fill the satokinesigram
-            StatokinesigramContainers[trialCount].texture = DataOutputManager.instance.GetStatokinesigram(condition, trial);
-            VelocityTexts[trialCount].text = (DataOutputManager.instance.GetTrialVelocity(condition, trial).ToString("F1") + "°/s");
-            DurationTexts[trialCount].text = DataOutputManager.instance.GetDuration(condition, trial).ToString("F1")+"sec";
-            FallIcon[trialCount].SetActive(DataOutputManager.instance.GetFall(condition, trial));
-            trialCount++;
+            StatokinesigramContainers[trial].texture = DataOutputManager.instance.GetStatokinesigram(condition, trial);
+            VelocityTexts[trial].text = (DataOutputManager.instance.GetTrialVelocity(condition, trial).ToString("F1") + "°/s");
+            DurationTexts[trial].text = DataOutputManager.instance.GetDuration(condition, trial).ToString("F1")+"sec";
+            FallIcon[trial].SetActive(DataOutputManager.instance.GetFall(condition, trial));
         }
     }
 }

@@ -51,7 +51,7 @@ public class UIManagerMenu : MonoBehaviour {
     public void CalibrateHeightFromCamera() {
         // The camera height in metres is turned into centimetres and divided by 0.938. Example:
         // 1.60 m gives 170.
-        HeightInputfield.text = ((int)(Camera.main.transform.position.y * 100 * 1 / 0.9380094f)).ToString();
+        HeightInputfield.text = ((int)(Camera.main.transform.position.y * 100 / 0.9380094f)).ToString();
         ClampHeightInputfield();
     }
 
